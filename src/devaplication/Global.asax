@@ -1,0 +1,1 @@
+<%@ Application Inherits="devaplication.MvcApplication" Language="C#" %>
