@@ -49,7 +49,7 @@ namespace devaplication.Controllers
                 }
                 else
                 {
-                    ViewBag.Mensage = "Usuario não localizado";
+                    ViewBag.Mensagem = "Usuario não localizado";
                 }
 
 
