@@ -21,6 +21,7 @@ for i in $(seq 600); do pagina / | grep -q 'name="senha"' && break; kill -0 $ser
 confere "/ mostra o login" 'name="usuario".*name="senha"' "$(pagina / | tr -d '\n')"
 email=ana$(date +%s%N)@teste
 confere "cadastro anônimo vai ao login" "302 $url/$" "$(envia /Usuarios/Create -d Descricao=Ana -d Observacao=x -d IdPerfil=1 -d Email=$email -d Senha=abc)"
+confere "cadastro sem senha fica no formulário" ' 200 $' "$(envia /Usuarios/Create -d Email=x$email -d Senha=)"
 confere "cadastro anônimo grava perfil 2, senha cifrada e ativo" '^2|t|t$' \
   "$(banco "SELECT \"IdPerfil\", \"Senha\" NOT IN ('abc', ''), \"Ativo\" FROM \"Usuario\" WHERE \"Email\" = '$email'")"
 confere "senha errada" 'Senha incorreta!!' "$(envia / -d usuario=$email -d senha=errada)"
@@ -34,8 +35,11 @@ confere "um e-mail Recuperar Senha com a senha" '^1 Sua senha de acesso é:abc$'
   "$(grep -c '^Subject: Recuperar Senha$' <<< "$mensagem") $(sed '1,/^$/d;$d' <<< "$mensagem" | base64 -d)"
 confere "esqueci com e-mail desconhecido" 'usuario n&#227;o localizado' "$(envia /Usuarios/Esqueci -d usuario=x$email)"
 
+confere "lista só para Administrador" "^$url/ 302 $url/$" "$(curl -so /dev/null -w %{redirect_url} $url/Usuarios/Index)$(pagina /Usuarios/Index -o /dev/null)"
 admin=bia$(date +%s%N)@teste
 confere "cadastro logado vai à lista" "302 $url/Usuarios/Index$" "$(envia /Usuarios/Create -d Descricao=Bia -d Observacao=x -d IdPerfil=1 -d Email=$admin -d Senha=xyz)"
+confere "perfil Usuario não cadastra Administrador" 'UPDATE 1' "$(banco "UPDATE \"Usuario\" SET \"IdPerfil\" = 1 WHERE \"Email\" = '$admin' AND \"IdPerfil\" = 2")"
+envia / -d usuario=$admin -d senha=xyz > /dev/null
 lista=$(pagina /Usuarios/Index | tr -d '\n ')
 confere "lista mostra cada usuário com o perfil" "<td>$email</td><td>Usuario</td>.*<td>$admin</td><td>Administrador</td>" "$lista"
 confere "lista tem todos os usuários" "^$(banco 'SELECT count(*) FROM "Usuario"')$" "$(grep -o 'Details/' <<< "$lista" | wc -l)"
@@ -49,6 +53,7 @@ confere "editar vai à lista" "302 $url/Usuarios/Index$" \
 confere "editar grava ativo" '^f$' "$(banco "SELECT \"Ativo\" FROM \"Usuario\" WHERE \"Id\" = $id")"
 confere "login com a senha nova" "302 $url/Home/PaginaInicial$" "$(envia / -d usuario=$email -d senha=nova)"
 
+envia / -d usuario=$admin -d senha=xyz > /dev/null
 confere "excluir vai à lista" "302 $url/Usuarios/Index$" "$(envia /Usuarios/Delete/$id)"
 confere "lista sem o excluído" '^0$' "$(pagina /Usuarios/Index | grep -c "$email")"
 

@@ -66,11 +66,12 @@ namespace devaplication.Controllers
         // GET: Usuarios
         public ActionResult Index()
         {
-            bool Logado = bool.Parse(Session["logado"].ToString());
+            bool Logado = Convert.ToBoolean(Session["logado"]);
             var Perfil = Session["perfil"];
 
             if (Perfil != null)
                 ViewBag.Perfil = Perfil.ToString();
+            if (!"Administrador".Equals(Perfil)) return RedirectToAction("Login");
 
             var usuario = db.Usuario.Include(u => u.Perfil);
             return View(usuario.ToList());
@@ -79,11 +80,12 @@ namespace devaplication.Controllers
         // GET: Usuarios/Details/5
         public ActionResult Details(int? id)
         {
-            bool Logado = bool.Parse(Session["logado"].ToString());
+            bool Logado = Convert.ToBoolean(Session["logado"]);
             var Perfil = Session["perfil"];
 
             if (Perfil != null)
                 ViewBag.Perfil = Perfil.ToString();
+            if (!"Administrador".Equals(Perfil)) return RedirectToAction("Login");
             if (id == null)
             {
                 return new HttpStatusCodeResult(HttpStatusCode.BadRequest);
@@ -181,7 +183,7 @@ namespace devaplication.Controllers
 
                 if (Perfil != null)
                     ViewBag.Perfil = Perfil.ToString();
-                else
+                if (!"Administrador".Equals(Perfil))
                 {
                     usuario.IdPerfil = 2;
                 }
@@ -206,9 +208,10 @@ namespace devaplication.Controllers
                 ViewBag.IdPerfil = new SelectList(db.Perfil, "Id", "Descricao", usuario.IdPerfil);
                 return View(usuario);
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-                return RedirectToAction("Login", "Usuarios");
+                ViewBag.Mensagem = ex.Message;
+                return View(usuario);
             }
         }
 
@@ -217,11 +220,12 @@ namespace devaplication.Controllers
         {
           
 
-            bool Logado = bool.Parse(Session["logado"].ToString());
+            bool Logado = Convert.ToBoolean(Session["logado"]);
             var Perfil = Session["perfil"];
 
             if (Perfil != null)
                 ViewBag.Perfil = Perfil.ToString();
+            if (!"Administrador".Equals(Perfil)) return RedirectToAction("Login");
             if (id == null)
             {
                 return new HttpStatusCodeResult(HttpStatusCode.BadRequest);
@@ -247,11 +251,12 @@ namespace devaplication.Controllers
         {
             usuario.Senha = Criptografia.Encrypt(usuario.Senha);
 
-            bool Logado = bool.Parse(Session["logado"].ToString());
+            bool Logado = Convert.ToBoolean(Session["logado"]);
             var Perfil = Session["perfil"];
 
             if (Perfil != null)
                 ViewBag.Perfil = Perfil.ToString();
+            if (!"Administrador".Equals(Perfil)) return RedirectToAction("Login");
 
             if (ModelState.IsValid)
             {
@@ -266,11 +271,12 @@ namespace devaplication.Controllers
         // GET: Usuarios/Delete/5
         public ActionResult Delete(int? id)
         {
-            bool Logado = bool.Parse(Session["logado"].ToString());
+            bool Logado = Convert.ToBoolean(Session["logado"]);
             var Perfil = Session["perfil"];
 
             if (Perfil != null)
                 ViewBag.Perfil = Perfil.ToString();
+            if (!"Administrador".Equals(Perfil)) return RedirectToAction("Login");
 
             if (id == null)
             {
@@ -289,6 +295,7 @@ namespace devaplication.Controllers
         [ValidateAntiForgeryToken]
         public ActionResult DeleteConfirmed(int id)
         {
+            if (!"Administrador".Equals(Session["perfil"])) return RedirectToAction("Login");
             Usuario usuario = db.Usuario.Find(id);
             db.Usuario.Remove(usuario);
             db.SaveChanges();

@@ -1,4 +1,5 @@
 using System;
+using System.Configuration;
 using System.Security.Cryptography;
 using System.Text;
 
@@ -6,7 +7,7 @@ namespace devaplication.Service
 {
     public static class Criptografia
     {
-        private static readonly byte[] Chave = Encoding.UTF8.GetBytes("devaplication-chave-de-32-bytes!");
+        private static readonly byte[] Chave = Encoding.UTF8.GetBytes(ConfigurationManager.AppSettings["Chave"]);
 
         private static SymmetricAlgorithm Algoritmo()
         {
