@@ -66,7 +66,6 @@ namespace devaplication.Controllers
         // GET: Usuarios
         public ActionResult Index()
         {
-            bool Logado = Convert.ToBoolean(Session["logado"]);
             var Perfil = Session["perfil"];
 
             if (Perfil != null)
@@ -80,7 +79,6 @@ namespace devaplication.Controllers
         // GET: Usuarios/Details/5
         public ActionResult Details(int? id)
         {
-            bool Logado = Convert.ToBoolean(Session["logado"]);
             var Perfil = Session["perfil"];
 
             if (Perfil != null)
@@ -177,8 +175,6 @@ namespace devaplication.Controllers
             {
                
 
-                var logado = Session["logado"];
-
                 var Perfil = Session["perfil"];
 
                 if (Perfil != null)
@@ -220,7 +216,6 @@ namespace devaplication.Controllers
         {
           
 
-            bool Logado = Convert.ToBoolean(Session["logado"]);
             var Perfil = Session["perfil"];
 
             if (Perfil != null)
@@ -251,7 +246,6 @@ namespace devaplication.Controllers
         {
             usuario.Senha = Criptografia.Encrypt(usuario.Senha);
 
-            bool Logado = Convert.ToBoolean(Session["logado"]);
             var Perfil = Session["perfil"];
 
             if (Perfil != null)
@@ -271,7 +265,6 @@ namespace devaplication.Controllers
         // GET: Usuarios/Delete/5
         public ActionResult Delete(int? id)
         {
-            bool Logado = Convert.ToBoolean(Session["logado"]);
             var Perfil = Session["perfil"];
 
             if (Perfil != null)
