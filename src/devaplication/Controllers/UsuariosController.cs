@@ -111,10 +111,10 @@ namespace devaplication.Controllers
                     string email = dados.Email;
                     string senha = dados.Senha;
 
-                    string sugeito = "Recuperar Senha";
-                    string Mensage = "Sua senha de acesso é:" + Criptografia.Decrypt(senha);
+                    string assunto = "Recuperar Senha";
+                    string mensagem = "Sua senha de acesso é:" + Criptografia.Decrypt(senha);
 
-                    Email.EnviarEmail(email, sugeito, Mensage);
+                    Email.EnviarEmail(email, assunto, mensagem);
 
                     ViewBag.Mensagem = "Sua senha foi enviada para o e-mail " + email;
                 }
